@@ -36,16 +36,12 @@ public class Object
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (field.GetValue(clone) is object value && copies.TryGetValue(value, out var mapped))
-                    {
                         field.SetValue(clone, mapped);
-                    }
                 }
             }
         }
         foreach (var behaviour in copy.components.OfType<MonoBehaviour>())
-        {
             behaviour.Send("Awake");
-        }
         return (T)(Object)copy;
     }
 
@@ -98,18 +94,11 @@ public class Component : Object
         get { return gameObject.transform; }
     }
 
-    public Component GetComponent(Type type)
-    {
-        return gameObject.GetComponent(type);
-    }
-
     public Component[] GetComponentsInChildren(Type type)
     {
         var found = gameObject.components.Where(type.IsInstanceOfType).ToList();
         foreach (var child in transform.children)
-        {
             found.AddRange(child.GetComponentsInChildren(type));
-        }
         return found.ToArray();
     }
 }
@@ -308,9 +297,7 @@ public static class Engine
             Application.loading = null;
         }
         foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>())
-        {
             behaviour.RunFrame();
-        }
         return loaded;
     }
 }
