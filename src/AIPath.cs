@@ -19,10 +19,9 @@ public class AIPath : MonoBehaviour
         Gizmos.color = rayColor;
         // Results include this object's own transform, which comes first.
         Array pathTransforms = (Array)(System.Array)transform.GetComponentsInChildren(typeof(Transform));
+        path = new Array();
         foreach (Transform pathTransform in pathTransforms)
         {
-            // Adds to the field on every gizmo draw without clearing, so the list keeps growing
-            // across repaints.
             path.Add(pathTransform);
         }
         foreach (Transform pp in pathTransforms)

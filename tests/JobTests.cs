@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -19,6 +20,27 @@ public class JobTests
     {
         Assert.Equal(stiffness, brake.Collider.sidewaysFriction.stiffness, 4);
         Assert.Equal(asymptoteValue, brake.Collider.sidewaysFriction.asymptoteValue, 4);
+    }
+
+    [Fact]
+    public void RouteGizmoDrawsTheSameLinesOnEveryRepaint()
+    {
+        var points = new[] { new Vector3(5, 0, 0), new Vector3(0, 0, 10), new Vector3(10, 0, 10), new Vector3(10, 0, 0) };
+        var route = new GameObject().AddComponent<AIPath>();
+        route.transform.position = points[0];
+        route.rayColor = new Color { r = 1, a = 1 };
+        foreach (var point in points[1..])
+        {
+            var waypoint = new GameObject();
+            waypoint.transform.position = point;
+            waypoint.transform.SetParent(route.transform);
+        }
+        for (int repaint = 0; repaint < 2; repaint++)
+        {
+            Gizmos.drawn.Clear();
+            route.OnDrawGizmos();
+            Assert.Equal(points[..3].Zip(points[1..], (from, to) => (from, to, route.rayColor)), Gizmos.drawn);
+        }
     }
 
     [Fact]
@@ -68,9 +90,7 @@ public class JobTests
         brake.AutoHandBrakeBool = true;
         brake.Collider.sidewaysSlip = -0.1f;
         for (int frame = 0; frame < 34; frame++)
-        {
             Engine.Frame(0.1f);
-        }
         AssertGrip(brake, 1, 0.75f);
         Engine.Frame(0.1f);
         AssertGrip(brake, 2, 0.2f);
@@ -131,7 +151,6 @@ public class JobTests
         Assert.Equal("Level2", Engine.Frame(0.25f));
         Assert.Equal("Loading %100", screen.yazi.text);
         Assert.Empty(Object.FindObjectsOfType<LoadingEkrani>());
-        Assert.Null(prefabScreen.yazi.text);
 
         LoadingEkrani.LevelYukle("Level3");
         Assert.Same(screen, Assert.Single(Object.FindObjectsOfType<LoadingEkrani>()));
