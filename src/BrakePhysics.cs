@@ -36,69 +36,57 @@ public class BrakePhysics : MonoBehaviour
         {
             var sideFric = Collider.sidewaysFriction;
             sideFric.stiffness = 2;
+            sideFric.asymptoteValue = 0.2f;
             Collider.sidewaysFriction = sideFric;
-
-            var sideFric1 = Collider.sidewaysFriction;
-            sideFric1.asymptoteValue = 0.2f;
-            Collider.sidewaysFriction = sideFric1;
         }
         else
         {
             if ((HandBraker && HandBrakeBool && !DriftBool))
             {
-                var sideFric2 = Collider.sidewaysFriction;
-                sideFric2.stiffness = 1;
-                Collider.sidewaysFriction = sideFric2;
-
-                var sideFric3 = Collider.sidewaysFriction;
-                sideFric3.asymptoteValue = 0.2f;
-                Collider.sidewaysFriction = sideFric3;
+                var sideFric = Collider.sidewaysFriction;
+                sideFric.stiffness = 1;
+                sideFric.asymptoteValue = 0.2f;
+                Collider.sidewaysFriction = sideFric;
             }
             else
             {
                 if (DriftBool)
                 {
-                    var sideFric4 = Collider.sidewaysFriction;
-                    sideFric4.asymptoteValue = 7;
-                    Collider.sidewaysFriction = sideFric4;
-
-                    var sideFric5 = Collider.sidewaysFriction;
-                    sideFric5.stiffness = 0.1f;
-                    Collider.sidewaysFriction = sideFric5;
+                    var sideFric = Collider.sidewaysFriction;
+                    sideFric.asymptoteValue = 7;
+                    sideFric.stiffness = 0.1f;
+                    Collider.sidewaysFriction = sideFric;
                 }
                 else
                 {
                     if ((StartSideBool && !(Mph >= 30)))
                     {
-                        var sideFric6 = Collider.sidewaysFriction;
-                        sideFric6.stiffness = 1.5f;
-                        Collider.sidewaysFriction = sideFric6;
+                        var sideFric = Collider.sidewaysFriction;
+                        sideFric.stiffness = 1.5f;
+                        Collider.sidewaysFriction = sideFric;
                     }
                     else
                     {
                         // Recovery raises stiffness by 3 per second and lowers asymptote by 3 per
                         // second, clamped to the starting values; a stiffness of 0.1 returns to
                         // 1.0 in 0.3 s.
-                        var sideFric7 = Collider.sidewaysFriction;
-                        sideFric7.stiffness = (Collider.sidewaysFriction.stiffness + (Time.deltaTime * 3));
-                        Collider.sidewaysFriction = sideFric7;
+                        var sideFric = Collider.sidewaysFriction;
+                        sideFric.stiffness = (Collider.sidewaysFriction.stiffness + (Time.deltaTime * 3));
+                        Collider.sidewaysFriction = sideFric;
                         if ((Collider.sidewaysFriction.stiffness > SidewaysFrictionStiffness))
                         {
-                            var sideFric8 = Collider.sidewaysFriction;
-                            sideFric8.stiffness = SidewaysFrictionStiffness;
-                            Collider.sidewaysFriction = sideFric8;
+                            sideFric.stiffness = SidewaysFrictionStiffness;
+                            Collider.sidewaysFriction = sideFric;
                         }
-                        
-                        var sideFric9 = Collider.sidewaysFriction;
+
                         // Only lowers the asymptote, so a value already below the starting one is
                         // raised back to it by the clamp on the next step.
-                        sideFric9.asymptoteValue = (Collider.sidewaysFriction.asymptoteValue - (Time.deltaTime * 3));
-                        Collider.sidewaysFriction = sideFric9;
+                        sideFric.asymptoteValue = (Collider.sidewaysFriction.asymptoteValue - (Time.deltaTime * 3));
+                        Collider.sidewaysFriction = sideFric;
                         if ((Collider.sidewaysFriction.asymptoteValue < SidewaysFrictionAsymptoteValue))
                         {
-                            var sideFric10 = Collider.sidewaysFriction;
-                            sideFric10.asymptoteValue = SidewaysFrictionAsymptoteValue;
-                            Collider.sidewaysFriction = sideFric10;
+                            sideFric.asymptoteValue = SidewaysFrictionAsymptoteValue;
+                            Collider.sidewaysFriction = sideFric;
                         }
                     }
                 }
@@ -129,7 +117,6 @@ public class BrakePhysics : MonoBehaviour
     public virtual void AutoHandBraker ()
     {
         WheelHit CorrespondingGroundHit;
-        CorrespondingGroundHit = new WheelHit ();
         Collider.GetGroundHit (out CorrespondingGroundHit);
         // Sideways slip above 0.06 must last until Zaman passes 10; at 3 per second that is about
         // 3.3 s before the auto handbrake engages.
