@@ -23,7 +23,7 @@ public class LoadingEkrani : MonoBehaviour
     {
         if (instance == null)
         {
-            instance = ((LoadingEkrani) UnityEngine.Object.Instantiate ((GameObject) Resources.Load ("LoadingEkrani", ((System.Type) typeof(GameObject)))).GetComponent (typeof(LoadingEkrani)));
+            instance = ((LoadingEkrani) UnityEngine.Object.Instantiate ((GameObject) Resources.Load ("LoadingEkrani", typeof(GameObject))).GetComponent (typeof(LoadingEkrani)));
             UnityEngine.Object.DontDestroyOnLoad (instance.gameObject);
         }
         instance.gameObject.SetActive (true);
@@ -36,13 +36,13 @@ public class LoadingEkrani : MonoBehaviour
     public virtual void Awake ()
     {
         // Both start fully transparent and fade in from Update.
-        var colorVar = panel.color;
-        colorVar.a=0;
-        panel.color=colorVar;
+        var panelColor = panel.color;
+        panelColor.a=0;
+        panel.color=panelColor;
 
-        var colorVar1 = yazi.color;
-        colorVar1.a=0;
-        yazi.color=colorVar1;
+        var yaziColor = yazi.color;
+        yaziColor.a=0;
+        yazi.color=yaziColor;
     }
 
     public virtual void Update ()
@@ -52,18 +52,18 @@ public class LoadingEkrani : MonoBehaviour
             gameObject.SetActive (false);
         else
         {
-            var colorVar2 = panel.color;
+            var panelColor = panel.color;
             // At 1.25 per second the fade takes 0.8 s to reach full alpha.
-            colorVar2.a=(((RawImage) panel).color.a + (animasyonHizi * Time.deltaTime));
-            panel.color=colorVar2;
+            panelColor.a=(panel.color.a + (animasyonHizi * Time.deltaTime));
+            panel.color=panelColor;
 
-            var colorVar3 = yazi.color;
-            colorVar3.a=(((Text) yazi).color.a + (animasyonHizi * Time.deltaTime));
-            yazi.color=colorVar3;
+            var yaziColor = yazi.color;
+            yaziColor.a=(yazi.color.a + (animasyonHizi * Time.deltaTime));
+            yazi.color=yaziColor;
 
             // Activation is allowed only once the panel is opaque, so the scene switch happens
             // behind a covered screen.
-            if ((((RawImage) panel).color.a >= 1))
+            if ((panel.color.a >= 1))
                 loadingIslemi.allowSceneActivation = true;
         }
     }
