@@ -18,29 +18,27 @@ public class AIPath : MonoBehaviour
     {
         Gizmos.color = rayColor;
         // Results include this object's own transform, which comes first.
-        Array pathTransforms = (Array)(System.Array)transform.GetComponentsInChildren(typeof(Transform));
+        Array pathTransforms = (Array)transform.GetComponentsInChildren(typeof(Transform));
         path = new Array();
         foreach (Transform pathTransform in pathTransforms)
         {
             path.Add(pathTransform);
         }
-        foreach (Transform pp in pathTransforms)
+        foreach (Transform pathTransform in pathTransforms)
         {
-            if (pp == transform)
+            if (pathTransform == transform)
             {
-                path.Add(pp);
+                path.Add(pathTransform);
             }
         }
         // Lines join each entry to the one before it, so the first entry starts the route.
         for (int v = 0; v < (path.length - 1); v++)
         {
-            Transform sp = (path[v] as Transform);
-            Vector3 spp = sp.position;
+            Vector3 point = (path[v] as Transform).position;
             if (v > 0)
             {
-                Transform sp2 = (path[(v - 1)] as Transform);
-                Vector3 spp2 = sp2.position;
-                Gizmos.DrawLine(spp2, spp);
+                Vector3 previousPoint = (path[(v - 1)] as Transform).position;
+                Gizmos.DrawLine(previousPoint, point);
             }
         }
     }
